@@ -71,6 +71,22 @@ public class JobTests
     }
 
     [Fact]
+    public void TogglesIgnitionLightsAndHandbrake()
+    {
+        Run("VehicleEnter");
+        foreach (bool on in new[] { true, false })
+        {
+            Run("Ignition");
+            Run("CarLight");
+            Run("Handbrake");
+            Assert.Equal(on, car.IsEngineOn());
+            Assert.Equal(on, car.IsLightOn());
+            Assert.Equal(on, car.IsHandBrakeOn());
+            Assert.Equal(on ? 1500f : 0f, car.axleInfos[1].leftWheel.brakeTorque);
+        }
+    }
+
+    [Fact]
     public void MovesTheCameraInTheCarWithinTen()
     {
         Run("VehicleEnter");

@@ -27,6 +27,8 @@ public class CarController : MonoBehaviour
 
     public float rpm;
     public bool handBrakeOn;
+    public bool engineOn;
+    public bool lightOn;
 
     public GameObject steeringWheel;
 
@@ -120,12 +122,12 @@ public class CarController : MonoBehaviour
 
     public void SetEngineOn(bool State)
     {
-
+        engineOn = State;
     }
 
     public bool IsEngineOn()
     {
-        return false;
+        return engineOn;
     }
 
     public void SetHandBrakeOn(bool State)
@@ -144,12 +146,12 @@ public class CarController : MonoBehaviour
 
     public void SetLightOn(bool State)
     {
-
+        lightOn = State;
     }
 
     public bool IsLightOn()
     {
-        return false;
+        return lightOn;
     }
 
     public float GetEngineRPM()
