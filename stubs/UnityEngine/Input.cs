@@ -24,12 +24,12 @@ namespace UnityEngine
         public static Vector2 mouseScrollDelta => new Vector2(0, GetAxis("Scroll"));
     }
 
-    public enum CursorLockMode { None, Locked }
+    public enum CursorLockMode { Locked }
 
     public static class Cursor
     {
         public static CursorLockMode lockState;
-        public static bool visible = true;
+        public static bool visible;
     }
 
     public static class Screen
