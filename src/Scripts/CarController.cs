@@ -100,18 +100,15 @@ public class CarController : MonoBehaviour
     public void Accelerate(float Strength)
     {
         motorTorque = Strength * maxMotorTorque;
-        motorTorque = Strength * maxMotorTorque;
     }
 
     public void Brake(float Strength)
     {
         brakeTorque = Strength * maxBrakeTorque;
-        brakeTorque = Strength * maxBrakeTorque;
     }
 
     public void Steer(float Strength)
     {
-        steerAngle = Strength * maxSteeringAngle;
         steerAngle = Strength * maxSteeringAngle;
     }
 
