@@ -180,7 +180,7 @@ public class PlayerController : MonoBehaviour
                 playerCollider.enabled = false;
                 carController = vehicleController;
                 transform.SetParent(seat.transform);
-                transform.position = seat.transform.position + new Vector3(0, 0, 0);
+                transform.position = seat.transform.position;
                 SetPlayerState(PlayerState.Driving);
             }
         }
@@ -260,8 +260,7 @@ public class PlayerController : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, reachMax))
         {
-            GameObject go = (GameObject)hit.transform.gameObject;
-            return go;
+            return hit.transform.gameObject;
         }
         return null;
     }
