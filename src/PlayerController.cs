@@ -208,21 +208,21 @@ public class PlayerController : MonoBehaviour
     {
         if (hand==null)
         {
-            GameObject objectToGrabble = GetRayCast();
-            if (objectToGrabble!=null)
+            GameObject objectToGrab = GetRayCast();
+            if (objectToGrab!=null)
             {
-                Rigidbody rb = objectToGrabble.GetComponent<Rigidbody>();
+                Rigidbody rb = objectToGrab.GetComponent<Rigidbody>();
                 if (rb!=null)
                 {
                     rb.useGravity = false;
-                    hand = objectToGrabble;
+                    hand = objectToGrab;
                 }
             }
         }
         else
         {
-            GameObject objectToGrabble = GetRayCast();
-            if (objectToGrabble !=null && objectToGrabble!=hand)
+            GameObject objectToGrab = GetRayCast();
+            if (objectToGrab !=null && objectToGrab!=hand)
             {
 
             }
